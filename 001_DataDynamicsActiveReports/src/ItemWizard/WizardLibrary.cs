@@ -206,7 +206,7 @@ namespace DataDynamics.ActiveReports.ItemWizard
 
         #region IDTWizard Members
 
-        public virtual void Execute(object Application, int hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
+        public virtual void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
         {
             // The save prompt comes before any context is read, so cancelling it returns without
             // touching the wizard's fields.
@@ -573,8 +573,8 @@ namespace DataDynamics.ActiveReports.ItemWizard
         #region Nested type: Window wrapper
         class WinWrapper : System.Windows.Forms.IWin32Window
         {
-            private int _handle;
-            public WinWrapper(int handle)
+            private IntPtr _handle;
+            public WinWrapper(IntPtr handle)
             {
                 _handle= handle;
             }
@@ -585,7 +585,7 @@ namespace DataDynamics.ActiveReports.ItemWizard
             {
                 get
                 {
-                    return new System.IntPtr(_handle);
+                    return _handle;
                 }
             }
 

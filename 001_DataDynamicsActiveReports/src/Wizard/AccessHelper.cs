@@ -20,7 +20,7 @@ namespace DataDynamics.ActiveReports.Wizard
 			{
 				return obj.GetType().InvokeMember(
 					propName,
-					BindingFlags.IgnoreCase | BindingFlags.GetProperty,
+					BindingFlags.IgnoreCase | BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.Public,
 					Type.DefaultBinder, obj, null, CultureInfo.InvariantCulture);
 			}
 			catch (Exception ex)
@@ -44,7 +44,7 @@ namespace DataDynamics.ActiveReports.Wizard
 			try
 			{
 				obj.GetType().InvokeMember(
-					propName, BindingFlags.SetProperty | BindingFlags.IgnoreCase,
+					propName, BindingFlags.SetProperty | BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public,
 					Type.DefaultBinder, obj, new object[] { val });
 			}
 			catch (Exception ex)
@@ -69,7 +69,7 @@ namespace DataDynamics.ActiveReports.Wizard
 			{
 				return obj.GetType().InvokeMember(
 							methodName,
-                            BindingFlags.IgnoreCase | BindingFlags.InvokeMethod,
+                            BindingFlags.IgnoreCase | BindingFlags.InvokeMethod | BindingFlags.Instance | BindingFlags.Public,
 						Type.DefaultBinder, obj,
 						parameters, CultureInfo.InvariantCulture);
 			}
@@ -93,7 +93,7 @@ namespace DataDynamics.ActiveReports.Wizard
 			{
 				obj.GetType().InvokeMember(
                             methodName,
-							BindingFlags.IgnoreCase | BindingFlags.InvokeMethod,
+							BindingFlags.IgnoreCase | BindingFlags.InvokeMethod | BindingFlags.Instance | BindingFlags.Public,
 						Type.DefaultBinder, obj,
 						null, CultureInfo.InvariantCulture);
 			}
@@ -118,7 +118,7 @@ namespace DataDynamics.ActiveReports.Wizard
 			{
 				return obj.GetType().InvokeMember(
 					propName,
-					BindingFlags.IgnoreCase | BindingFlags.GetProperty,
+					BindingFlags.IgnoreCase | BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.Public,
 					Type.DefaultBinder, obj, args, CultureInfo.InvariantCulture);
 			}
 			catch (Exception ex)

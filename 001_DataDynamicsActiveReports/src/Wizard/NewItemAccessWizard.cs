@@ -34,7 +34,7 @@ namespace DataDynamics.ActiveReports.Wizard
 		/// Calling this method loads all page and controls the wizard flow
 		/// from this point.
 		/// </remarks>
-		public override void Execute(object Application, int hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
+		public override void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
 		{
 			// The pages are added in order: page one runs before page two. They must be added
 			// before base.Execute, which shows them and drives the flow.

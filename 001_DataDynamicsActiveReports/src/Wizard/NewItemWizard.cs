@@ -220,7 +220,7 @@ namespace DataDynamics.ActiveReports.Wizard
 		}
 
 		//the entry point to the wizard where your initialization and page looping code goes
-		public override void Execute(object Application, int hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
+		public override void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
 		{
 			// The pages are added in order: the database and report selection page first, then the
 			// second page.

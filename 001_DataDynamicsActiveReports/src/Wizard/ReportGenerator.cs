@@ -1010,7 +1010,7 @@ namespace DataDynamics.ActiveReports.Wizard
 					}
 					else
 					{
-						returnStyle = BorderLineStyle.DashDotDot;
+						returnStyle = BorderLineStyle.Dot;
 					}
 					break;
 				case 6:
