@@ -2,6 +2,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 
 [assembly:AssemblyVersion(GlobalConst.Version)]
+[assembly:InternalsVisibleTo("Wizard.Tests")]
 
 internal sealed class GlobalConst
 {

@@ -18,7 +18,7 @@ namespace DataDynamics.ActiveReports.Wizard.AccessWrapper
 		/// <summary>
 		/// The wrapped Access object.
 		/// </summary>
-		protected object Raw
+		internal object Raw
 		{
 			get { return _accessObject; }
 		}
