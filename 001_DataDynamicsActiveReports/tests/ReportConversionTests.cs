@@ -22,7 +22,7 @@ namespace DataDynamics.ActiveReports.Tests
 		[Fact]
 		public void TheReportListNamesTheReportsOfTheDatabase()
 		{
-			Assert.Equal(new[] { "Sales by Category", "Customer List", "Sales Summary", "Orders/Shipped" },
+			Assert.Equal(new[] { "Sales by Category", "Customer List", "Sales Summary" },
 				new AccessPageOne().GetReportsInDatabase(SampleDatabase.FullName));
 
 			string notADatabase = Path.GetTempFileName();

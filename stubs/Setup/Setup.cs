@@ -29,7 +29,8 @@ namespace SetupStandIn
 
 		static void Register(string keyName, string valueName, Type type)
 		{
-			string folder = Path.GetDirectoryName(type.Assembly.Location);
+			// Where the assembly was loaded from, even when it runs from a shadow copy
+			string folder = Path.GetDirectoryName(new Uri(type.Assembly.CodeBase).LocalPath);
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(keyName))
 			{
 				key.SetValue(valueName, folder);
