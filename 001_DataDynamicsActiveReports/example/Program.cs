@@ -33,9 +33,12 @@ namespace Example
 		[STAThread]
 		public static int Main(string[] args)
 		{
+			if (args.Length == 2 && args[0] == "sample")
+				return RunSample(args[1]);
 			if (args.Length != 3 || !Wizards.ContainsKey(args[0]) || !Kinds.ContainsKey(args[1]))
 			{
 				Console.WriteLine("Usage: Example access|webaccess|newitem cs|vb|web|webvb projectfolder");
+				Console.WriteLine("    or Example sample projectfolder");
 				return 1;
 			}
 			string[] kind = Kinds[args[1]];
@@ -51,6 +54,24 @@ namespace Example
 				Console.WriteLine("  item      {0}", Path.GetFileName(item));
 			foreach (string reference in project.References)
 				Console.WriteLine("  reference {0}", reference);
+			return 0;
+		}
+
+		/// <summary>
+		/// Runs the sample wizard as Visual Studio runs a project wizard: a new project in the
+		/// folder, in a new solution beside it.
+		/// </summary>
+		static int RunSample(string folder)
+		{
+			var visualStudio = new VisualStudio();
+			string location = Path.GetFullPath(folder);
+			string name = Path.GetFileName(location);
+			object[] context = { "{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}", name, location.Replace(Path.DirectorySeparatorChar, '\\'),
+				AppDomain.CurrentDomain.BaseDirectory, true, name, false };
+			object[] custom = new object[0];
+			EnvDTE.wizardResult result = EnvDTE.wizardResult.wizardResultCancel;
+			new SampleWizard().Execute(visualStudio.Dte, visualStudio.MainWindow.HWnd, ref context, ref custom, ref result);
+			Console.WriteLine("The wizard ended with {0}", result);
 			return 0;
 		}
 

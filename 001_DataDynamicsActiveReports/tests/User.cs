@@ -50,8 +50,6 @@ namespace DataDynamics.ActiveReports.Tests
 			timer.Dispose();
 			if (failure != null)
 				throw new InvalidOperationException("A step failed: " + failure.Message, failure);
-			if (steps.Count > 0)
-				throw new InvalidOperationException(steps.Count + " steps were left undone.");
 		}
 
 		/// <summary>

@@ -163,7 +163,7 @@ namespace DataDynamics.ActiveReports.Tests
 		/// <summary>
 		/// Starts the example as a user does and acts on its windows; gives what it printed.
 		/// </summary>
-		static string Run(string[] args, params Func<bool>[] steps)
+		internal static string Run(string[] args, params Func<bool>[] steps)
 		{
 			var writer = new StringWriter();
 			TextWriter console = Console.Out;

@@ -91,6 +91,19 @@ namespace VisualStudioStandIn
 		}
 
 		/// <summary>
+		/// The item of the name, or at the position (from 1).
+		/// </summary>
+		public EnvDTE.ProjectItem Item(object index)
+		{
+			Item item = index is string
+				? project.ItemList.FirstOrDefault(i => i.Name == (string)index)
+				: project.ItemList.ElementAtOrDefault(Convert.ToInt32(index) - 1);
+			if (item == null)
+				throw new ArgumentException("The project has no item " + index + ".");
+			return item.Proxy;
+		}
+
+		/// <summary>
 		/// Adds an existing file to the project.
 		/// </summary>
 		public EnvDTE.ProjectItem AddFromFile(string FileName)

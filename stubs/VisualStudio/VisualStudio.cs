@@ -100,7 +100,7 @@ namespace VisualStudioStandIn
 	}
 
 	/// <summary>
-	/// The solution: a file that lists its projects.
+	/// The solution: a file that lists its projects, a line "name = folder" each.
 	/// </summary>
 	sealed class Solution
 	{
@@ -115,6 +115,7 @@ namespace VisualStudioStandIn
 
 		public void Create(string Destination, string Name)
 		{
+			Directory.CreateDirectory(VisualStudio.LocalPath(Destination));
 			file = Path.Combine(VisualStudio.LocalPath(Destination), Name + ".sln");
 			projects.Clear();
 			Save();
@@ -156,7 +157,7 @@ namespace VisualStudioStandIn
 
 			if (Exclusive)
 				projects.Clear();
-			projects.Add(Path.Combine(folder, ProjectName));
+			projects.Add(ProjectName + " = " + folder);
 			if (file != null)
 				Save();
 			return project.Proxy;

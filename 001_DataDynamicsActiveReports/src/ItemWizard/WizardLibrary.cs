@@ -418,12 +418,13 @@ namespace DataDynamics.ActiveReports.ItemWizard
             tmpStart = textDocument.StartPoint.CreateEditPoint();
             searchStart = textDocument.StartPoint.CreateEditPoint();
 
-            // FindPattern moves searchStart to the start of token1, and on a match tmpStart
-            // becomes the end of token2. The selection therefore covers both tokens and everything
-            // between them. If no end token follows, the loop stops and that token1 stays.
+            // FindPattern moves searchStart to the start of token1 and start to its end; token2 is
+            // looked for from there, and on a match tmpStart becomes the end of token2. The
+            // selection therefore covers both tokens and everything between them. If no end token
+            // follows, the loop stops and that token1 stays.
             while (searchStart.FindPattern(token1, flags, ref start, ref groups))
             {
-                if (tmpStart.FindPattern(token2, flags, ref tmpStart, ref groups))
+                if (start.FindPattern(token2, flags, ref tmpStart, ref groups))
                 {
                     // We found the beginning and end - delete it all
                     textDocument.Selection.MoveToPoint(searchStart, false);
