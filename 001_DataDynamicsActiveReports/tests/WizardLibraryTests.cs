@@ -155,7 +155,7 @@ namespace DataDynamics.ActiveReports.Tests
 			File.WriteAllText(template, "class Template {}");
 
 			var exclusive = new PagedWizard();
-			object[] context = { ProjectWizard, "First", Windows(Path.Combine(folder, "Solution", "First")), "", true, "Solution", true };
+			object[] context = { ProjectWizard, "First", VisualStudio.WindowsPath(Path.Combine(folder, "Solution", "First")), "", true, "Solution", true };
 			Execute(exclusive, context);
 			EnvDTE.Project first = exclusive.CreateProject(template);
 			Assert.Equal("First", first.Name);
@@ -163,7 +163,7 @@ namespace DataDynamics.ActiveReports.Tests
 			Assert.True(File.Exists(Path.Combine(folder, "Solution", "Solution.sln")));
 
 			var added = new PagedWizard();
-			context = new object[] { ProjectWizard, "Second", Windows(Path.Combine(folder, "Other", "Second")), "", false, "Other", true };
+			context = new object[] { ProjectWizard, "Second", VisualStudio.WindowsPath(Path.Combine(folder, "Other", "Second")), "", false, "Other", true };
 			Execute(added, context);
 			Assert.Equal("Second.cs", added.CreateProject(template).ProjectItems.Item(1).Name);
 			Assert.False(File.Exists(Path.Combine(folder, "Other", "Other.sln")));
@@ -176,11 +176,6 @@ namespace DataDynamics.ActiveReports.Tests
 			Assert.Contains("item      Report1.vb", output);
 			Assert.Contains("item      Report1.Designer.vb", output);
 			Assert.DoesNotContain("reference", output);
-		}
-
-		static string Windows(string path)
-		{
-			return path.Replace(Path.DirectorySeparatorChar, '\\');
 		}
 
 		static bool Click(Button button)

@@ -74,11 +74,6 @@ namespace VisualStudioStandIn
 		public EnvDTE.Properties Properties { get; private set; }
 
 		public EnvDTE.CodeModel CodeModel { get; private set; }
-
-		public EnvDTE.DTE DTE
-		{
-			get { return VisualStudio.Dte; }
-		}
 	}
 
 	sealed class Items

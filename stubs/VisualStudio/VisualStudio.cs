@@ -62,7 +62,7 @@ namespace VisualStudioStandIn
 		/// <summary>
 		/// The path as Visual Studio gives it, with backslashes.
 		/// </summary>
-		internal static string WindowsPath(string path)
+		public static string WindowsPath(string path)
 		{
 			return path.Replace(Path.DirectorySeparatorChar, '\\');
 		}

@@ -3,11 +3,9 @@
 // saved, a designer view holds a new report in a .NET designer host.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.IO;
-using System.Linq;
 using System.Text;
 using DataDynamics.ActiveReports;
 
