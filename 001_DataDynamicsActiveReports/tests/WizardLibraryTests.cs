@@ -141,10 +141,10 @@ namespace DataDynamics.ActiveReports.Tests
 		[Fact]
 		public void DeleteBetweenTokensDeletesEachStretchAndLeavesAStartWithoutEnd()
 		{
-			ProjectItem item = Item("a BEGIN x END b BEGINS END BEGIN y\nEND c BEGIN z");
+			ProjectItem item = Item("END a BEGIN x END b BEGINS END BEGIN y\nEND c BEGIN z");
 			new PagedWizard().DeleteBetweenTokens(item, "BEGIN", "END");
 			item.Save("");
-			Assert.Equal("a  b BEGINS END  c BEGIN z", File.ReadAllText(Path.Combine(folder, "Item.cs")));
+			Assert.Equal("END a  b BEGINS END  c BEGIN z", File.ReadAllText(Path.Combine(folder, "Item.cs")));
 		}
 
 		[Fact]

@@ -71,10 +71,12 @@ namespace DataDynamics.ActiveReports.Tests
 			Assert.Contains("//   DataSource.SQL = Select * from [Category Sales]", code);
 		}
 
-		[Fact]
-		public void SelectAllTicksEveryReportAndNextNeedsATickedOne()
+		[Theory]
+		[InlineData("access", "cs")]
+		[InlineData("webaccess", "web")]
+		public void SelectAllTicksEveryReportAndNextNeedsATickedOne(string wizardName, string language)
 		{
-			Run(new[] { "access", "cs", folder },
+			Run(new[] { wizardName, language, folder },
 				() => Click("btnShowDialog"),
 				() => User.ChooseFile(ReportConversionTests.SampleDatabase.FullName),
 				() =>
@@ -91,6 +93,16 @@ namespace DataDynamics.ActiveReports.Tests
 					reports.SetItemChecked(2, true);
 					Assert.True(wizard.NextButton.Enabled);
 					reports.SetItemChecked(2, false);
+					Assert.False(wizard.NextButton.Enabled);
+					reports.SetItemChecked(3, true);
+					return Click("btnShowDialog");
+				},
+				// Choosing the database again drops the ticks, and Next with them
+				() => User.ChooseFile(ReportConversionTests.SampleDatabase.FullName),
+				() =>
+				{
+					WizardLibrary wizard = User.Window<WizardLibrary>();
+					Assert.Empty(User.Find<CheckedListBox>(wizard, "clbReportsToExport").CheckedItems);
 					Assert.False(wizard.NextButton.Enabled);
 					User.Find<Button>(wizard, "cancelButton").PerformClick();
 					return true;

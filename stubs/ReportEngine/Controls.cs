@@ -196,7 +196,9 @@ namespace DataDynamics.ActiveReports
 		DAvg,
 		DCount,
 		DVar,
-		DVarP
+		DVarP,
+		DStdDev,
+		DStdDevP
 	}
 }
 

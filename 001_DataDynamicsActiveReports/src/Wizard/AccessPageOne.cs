@@ -190,12 +190,14 @@ namespace DataDynamics.ActiveReports.Wizard {
 
 		/// <summary>
 		/// Each new file replaces the whole list, and "(Select All)" is put back at index 0, which
-		/// the ItemCheck and BeforeNext logic rely on.
+		/// the ItemCheck and BeforeNext logic rely on. Nothing is ticked then, so Next waits for a
+		/// new tick.
 		/// </summary>
 		private void btnShowDialog_Click(object sender, System.EventArgs e) {
 			dlgOpenDatabase.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 			if(dlgOpenDatabase.ShowDialog() == DialogResult.OK) {
 				clbReportsToExport.Items.Clear();
+				((NewItemAccessWizard)this.Parent.Parent).NextButton.Enabled = false;
 				clbReportsToExport.Items.Add("(Select All)", false);
 				clbReportsToExport.Items.AddRange(GetReportsInDatabase(dlgOpenDatabase.FileName));
 			}

@@ -167,6 +167,7 @@ namespace DataDynamics.ActiveReports.Wizard {
 								return;
 							}
 							string aPath = key.GetValue("InstallPath") as string;
+							key.Close();
 							if(aPath == null) {
 								return;
 							}

@@ -156,6 +156,7 @@ namespace DataDynamics.ActiveReports.Wizard
                             if (key == null)
                                 return;
                             string installDir = key.GetValue("InstallPath") as string;
+                            key.Close();
                             if (installDir == null)
                                 return;
 
@@ -168,30 +169,31 @@ namespace DataDynamics.ActiveReports.Wizard
                                 VSWebSite website = project.Object as VSWebSite;
                                 if (website == null)
                                     return;
-                                // Errors from adding references are swallowed, so conversion still
-                                // goes ahead when a reference already exists or cannot be added.
-                                try
-                                {
-                                    foreach (string temp in fileNames)
+                                // Errors from adding a reference are swallowed, so the next one is
+                                // still added and conversion goes ahead when a reference already
+                                // exists or cannot be added.
+                                foreach (string temp in fileNames)
+                                    try
+                                    {
                                         website.References.AddFromFile(installDir + temp);
-                                }
-                                catch (Exception)
-                                {
-                                }
+                                    }
+                                    catch (Exception)
+                                    {
+                                    }
                             }
                             else
                             {
                                 VSProject vsp = project.Object as VSProject;
                                 if (vsp == null)
                                     return;
-                                try
-                                {
-                                    foreach (string temp in fileNames)
+                                foreach (string temp in fileNames)
+                                    try
+                                    {
                                         vsp.References.Add(installDir + temp);
-                                }
-                                catch (Exception)
-                                {
-                                }
+                                    }
+                                    catch (Exception)
+                                    {
+                                    }
                                 string nameSpace = project.Properties.Item("DefaultNamespace").Value as string;
                             }
 

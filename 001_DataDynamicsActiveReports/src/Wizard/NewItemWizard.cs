@@ -641,9 +641,11 @@ namespace DataDynamics.ActiveReports.Wizard
 			dlgOpenDatabase.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 			if ( dlgOpenDatabase.ShowDialog() == DialogResult.OK )
 			{
-				// Clearing the list drops the reports of any previously chosen database. "(Select
-				// All)" is then re-added at index 0, where the other handlers expect it.
+				// Clearing the list drops the reports of any previously chosen database, and their
+				// ticks with them, so Next waits for a new tick. "(Select All)" is then re-added at
+				// index 0, where the other handlers expect it.
 				clbReportsToExport.Items.Clear();
+				(((this.Parent.Parent) as NewWebItemAccessWizard).NextButton).Enabled = false;
 				clbReportsToExport.Items.Add( "(Select All)", false );
                 clbReportsToExport.Items.AddRange(GetReportsInDatabase(dlgOpenDatabase.FileName));
 			}

@@ -338,6 +338,7 @@ namespace DataDynamics.ActiveReports.Wizard
 			if (accessDetail != null)
 			{
 				CopyDetail(accessDetail);
+				accessDetail.Dispose();
 			}
 			else
 			{
@@ -469,6 +470,7 @@ namespace DataDynamics.ActiveReports.Wizard
 					activeGroupHeader.CanGrow = accessGroupHeader.CanShrink;
 					activeGroupHeader.NewPage = MapNewPageValue(accessGroupHeader.ForceNewPage);
 					CopyControls(accessGroupHeader, activeGroupHeader);
+					accessGroupHeader.Dispose();
 				}
 				if (IsThereSection(accessGroupFooterIndex))
 				{
@@ -483,6 +485,7 @@ namespace DataDynamics.ActiveReports.Wizard
 					activeGroupFooter.CanShrink = accessGroupFooter.CanShrink;
 					activeGroupFooter.NewPage = MapNewPageValue(accessGroupFooter.ForceNewPage);
 					CopyControls(accessGroupFooter, activeGroupFooter);
+					accessGroupFooter.Dispose();
 				}
 			}
 		}
@@ -512,6 +515,7 @@ namespace DataDynamics.ActiveReports.Wizard
 				activePageHeader.Name = accessPageHeader.Name;
 				activePageHeader.Visible = accessPageHeader.Visible;
 				CopyControls(accessPageHeader, activePageHeader);
+				accessPageHeader.Dispose();
 			}
 			else
 			{
@@ -528,6 +532,7 @@ namespace DataDynamics.ActiveReports.Wizard
 				activePageFooter.Name = accessPageFooter.Name;
 				activePageFooter.Visible = accessPageFooter.Visible;
 				CopyControls(accessPageFooter, activePageFooter);
+				accessPageFooter.Dispose();
 			}
 			else
 			{
@@ -565,6 +570,7 @@ namespace DataDynamics.ActiveReports.Wizard
 				activeReportHeader.Name = accessReportHeader.Name;
 				activeReportHeader.Visible = accessReportHeader.Visible;
 				CopyControls(accessReportHeader, activeReportHeader);
+				accessReportHeader.Dispose();
 			}
 			else
 			{
@@ -582,6 +588,7 @@ namespace DataDynamics.ActiveReports.Wizard
 				activeReportFooter.Name = accessReportFooter.Name;
 				activeReportFooter.Visible = accessReportFooter.Visible;
 				CopyControls(accessReportFooter, activeReportFooter);
+				accessReportFooter.Dispose();
 			}
 			else
 			{
@@ -752,7 +759,7 @@ namespace DataDynamics.ActiveReports.Wizard
 
 		private Label CopyLabel(AccessLabel accessLabel)
 		{
-			Label label = _designerHost.CreateComponent(typeof (Label), accessLabel.Name) as Label;
+			Label label = _designerHost.CreateComponent(typeof (Label), accessLabel.Name.Replace(" ", "").Replace(".", "")) as Label;
 			label.Alignment = MapTextAlignment(accessLabel.TextAlign);
 			MapBorder(accessLabel.BorderStyle, accessLabel.BorderWidth, accessLabel.SpecialEffect,
 					  accessLabel.BorderColor, label);
@@ -779,7 +786,7 @@ namespace DataDynamics.ActiveReports.Wizard
 		private Line CopyLine(AccessLine accessLine)
 		{
 			Line line =
-				_designerHost.CreateComponent(typeof (Line), accessLine.Name) as Line;
+				_designerHost.CreateComponent(typeof (Line), accessLine.Name.Replace(" ", "").Replace(".", "")) as Line;
 			MapBorder(accessLine.BorderStyle, accessLine.BorderWidth, accessLine.SpecialEffect,
 					  accessLine.BorderColor, line);
 			line.LineColor = ColorTranslator.FromOle(accessLine.BorderColor);
@@ -799,7 +806,7 @@ namespace DataDynamics.ActiveReports.Wizard
 		private PageBreak CopyPageBreak(AccessPagebreak accessPageBreak)
 		{
 			PageBreak pageBreak =
-				_designerHost.CreateComponent(typeof (PageBreak), accessPageBreak.Name) as PageBreak;
+				_designerHost.CreateComponent(typeof (PageBreak), accessPageBreak.Name.Replace(" ", "").Replace(".", "")) as PageBreak;
 			MapBorder(accessPageBreak.BorderStyle, accessPageBreak.BorderWidth, accessPageBreak.SpecialEffect,
 					  accessPageBreak.BorderColor, pageBreak);
 			pageBreak.Tag = accessPageBreak.Tag;
@@ -812,7 +819,7 @@ namespace DataDynamics.ActiveReports.Wizard
 		private Shape CopyRectangle(AccessRectangle accessRectangle)
 		{
 			Shape shape =
-				_designerHost.CreateComponent(typeof (Shape), accessRectangle.Name) as Shape;
+				_designerHost.CreateComponent(typeof (Shape), accessRectangle.Name.Replace(" ", "").Replace(".", "")) as Shape;
 			MapBorder(accessRectangle.BorderStyle, accessRectangle.BorderWidth, accessRectangle.SpecialEffect,
 					  accessRectangle.BorderColor, shape);
 			shape.Location = new PointF((accessRectangle.Left / 1440f), (accessRectangle.Top / 1440f));
@@ -834,7 +841,7 @@ namespace DataDynamics.ActiveReports.Wizard
 		private Picture CopyImage(AccessEmbeddedImage accessImage)
 		{
 			Picture activeImage =
-				_designerHost.CreateComponent(typeof (Picture), accessImage.Name) as Picture;
+				_designerHost.CreateComponent(typeof (Picture), accessImage.Name.Replace(" ", "").Replace(".", "")) as Picture;
 			activeImage.PictureAlignment = MapPictureAlignment(accessImage.PictureAlignment);
 			MapBorder(accessImage.BorderStyle, accessImage.BorderWidth, accessImage.SpecialEffect,
 					  accessImage.BorderColor, activeImage);
@@ -912,9 +919,9 @@ namespace DataDynamics.ActiveReports.Wizard
 				case "dcount":
 					return SummaryFunc.DCount;
 				case "dstdev":
-					return SummaryFunc.StdDev;
+					return SummaryFunc.DStdDev;
 				case "dstdevp":
-					return SummaryFunc.StdDevP;
+					return SummaryFunc.DStdDevP;
 				case "dsum":
 					return SummaryFunc.DSum;
 				case "dvar":
