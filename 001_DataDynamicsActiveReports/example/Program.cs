@@ -66,7 +66,7 @@ namespace Example
 			var visualStudio = new VisualStudio();
 			string location = Path.GetFullPath(folder);
 			string name = Path.GetFileName(location);
-			object[] context = { "{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}", name, VisualStudio.WindowsPath(location),
+			object[] context = { EnvDTE.Constants.vsWizardNewProject, name, VisualStudio.WindowsPath(location),
 				AppDomain.CurrentDomain.BaseDirectory, true, name, false };
 			object[] custom = new object[0];
 			EnvDTE.wizardResult result = EnvDTE.wizardResult.wizardResultCancel;

@@ -232,7 +232,7 @@ namespace DataDynamics.ActiveReports.ItemWizard
             // item wizard gets project name, project item, item location, item name, install
             // directory and silent flag. An unrecognised kind reads neither set, so runSilent
             // keeps its last value.
-            if (String.Compare(wizardType, "{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}", true) == 0)
+            if (String.Compare(wizardType, EnvDTE.Constants.vsWizardNewProject, true) == 0)
             {
                 //this is a project wizard
                 newProjectName = (string)ContextParams[1];
@@ -242,7 +242,7 @@ namespace DataDynamics.ActiveReports.ItemWizard
                 newSolutionName = (string)ContextParams[5];
                 runSilent = (bool)ContextParams[6];
             }
-            else if (String.Compare(wizardType, "{0F90E1D1-4999-11D1-B6D1-00A0C90F2744}", true) == 0)
+            else if (String.Compare(wizardType, EnvDTE.Constants.vsWizardAddItem, true) == 0)
             {
                 //this is an item wizard
 

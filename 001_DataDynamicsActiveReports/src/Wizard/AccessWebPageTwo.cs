@@ -205,12 +205,12 @@ namespace DataDynamics.ActiveReports.Wizard
                             // other language codeFile stays empty and codeFilePath stays empty.
                             switch (project.CodeModel.Language)
                             {
-                                case "{B5E9BD34-6D3E-4B5D-925E-8A43B79820B4}":
+                                case CodeModelLanguageConstants.vsCMLanguageCSharp:
                                     codeFile = Resources.NewReportWeb_cs;
                                     codeFile = codeFile.Trim();
                                     codeFilePath = String.Format(@"{0}\{1}.cs", wizardLibrary.newItemLocation, fileName);
                                     break;
-                                case "{B5E9BD33-6D3E-4B5D-925E-8A43B79820B4}":
+                                case CodeModelLanguageConstants.vsCMLanguageVB:
                                     codeFile = Resources.NewReportWeb_vb;
                                     codeFile = codeFile.Trim();
                                     codeFilePath = String.Format(@"{0}\{1}.vb", wizardLibrary.newItemLocation, fileName);

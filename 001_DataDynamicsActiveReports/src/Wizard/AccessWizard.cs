@@ -44,7 +44,7 @@ namespace DataDynamics.ActiveReports.Wizard
             {
                 wizardResult retval = wizardResult.wizardResultSuccess;
                 NewItemAccessWizard wizard = new NewItemAccessWizard();
-                contextParams[0] = "{0F90E1D1-4999-11D1-B6D1-00A0C90F2744}";	// ActiveX COM Guid
+                contextParams[0] = Constants.vsWizardAddItem;
                 contextParams[1] = projectItem.ContainingProject.Name;
                 contextParams[2] = projectItem;
                 string fileName = projectItem.get_FileNames(0);

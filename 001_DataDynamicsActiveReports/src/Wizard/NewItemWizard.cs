@@ -306,7 +306,7 @@ namespace DataDynamics.ActiveReports.Wizard
                 NewWebItemAccessWizard w = new NewWebItemAccessWizard();
 
                 // Set up the context parameters.
-                contextParams[0] = "{0F90E1D1-4999-11D1-B6D1-00A0C90F2744}";
+                contextParams[0] = Constants.vsWizardAddItem;
                 // contextParams has exactly 8 slots, and every slot is set before Execute.
                 contextParams[1] = projectItem.ContainingProject.Name;
                 contextParams[2] = projectItem;
