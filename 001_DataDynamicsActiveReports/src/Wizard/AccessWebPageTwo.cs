@@ -128,8 +128,8 @@ namespace DataDynamics.ActiveReports.Wizard
 
                 // The page is assumed to sit two levels inside the wizard form; any other
                 // parenting makes this cast fail before the database is opened.
-                FileInfo databassFile = ((NewWebItemAccessWizard)this.Parent.Parent).DatabaseFile;
-                using (AccessApplication app = AccessApplication.OpenDatabase(databassFile))
+                FileInfo databaseFile = ((NewWebItemAccessWizard)this.Parent.Parent).DatabaseFile;
+                using (AccessApplication app = AccessApplication.OpenDatabase(databaseFile))
                 {
                     // A failure inside one report is caught per iteration and the loop moves on,
                     // but the plain returns below end the whole run without writing errors.log.
@@ -257,7 +257,7 @@ namespace DataDynamics.ActiveReports.Wizard
                             {
                                 try
                                 {
-                                    ReportGenerator rg = new ReportGenerator(host, databassFile, report);
+                                    ReportGenerator rg = new ReportGenerator(host, databaseFile, report);
                                     rg.ConvertReport();
                                 }
                                 finally

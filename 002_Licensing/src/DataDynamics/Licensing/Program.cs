@@ -32,7 +32,7 @@ namespace DataDynamics.Licensing
 			{
 				_args = args;
 
-				_requestUninsalation = false;
+				_requestUninstallation = false;
 
 				_userName		= string.Empty;
 				_eMail			= string.Empty;
@@ -41,7 +41,7 @@ namespace DataDynamics.Licensing
 				_userType		= LicenseManager.UserType.CurrentUser;
 
 				_webProxy = null;
-				_needPtoxyAuthentication = false;
+				_needProxyAuthentication = false;
 
 				_proxyUserName = string.Empty;
 				_proxyPassword = string.Empty;
@@ -67,7 +67,7 @@ namespace DataDynamics.Licensing
 					}
 					else
 					{
-						_requestUninsalation = true;
+						_requestUninstallation = true;
 						return ErrorCodes.Success;
 					}
 				}
@@ -114,7 +114,7 @@ namespace DataDynamics.Licensing
 
 					// Credentials are attached only when /proxylogin was given and a proxy was
 					// chosen with /ie or /proxy; otherwise the login values are ignored.
-					if(_needPtoxyAuthentication)
+					if(_needProxyAuthentication)
 					{
 						if(_webProxy != null)
 						{
@@ -154,7 +154,7 @@ namespace DataDynamics.Licensing
 			{
 				get
 				{
-					return _requestUninsalation;
+					return _requestUninstallation;
 				}
 			}
 
@@ -220,7 +220,7 @@ namespace DataDynamics.Licensing
 
 				// Only the login switches authentication on; /proxypassword alone has no effect.
 				parsers.Add("/proxylogin",(arg  => {
-					_needPtoxyAuthentication = true;
+					_needProxyAuthentication = true;
 					_proxyUserName = arg;
 
 					return true;
@@ -291,7 +291,7 @@ namespace DataDynamics.Licensing
 
 			readonly string[] _args;
 
-			bool _requestUninsalation;
+			bool _requestUninstallation;
 
 			string _userName;
 			string _eMail;
@@ -301,7 +301,7 @@ namespace DataDynamics.Licensing
 
 			//Proxy support
 			WebProxy _webProxy;
-			bool _needPtoxyAuthentication;
+			bool _needProxyAuthentication;
 			string _proxyUserName;
 			string _proxyPassword;
 
