@@ -399,14 +399,14 @@ namespace DataDynamics.ActiveReports.ItemWizard
         /// <param name="token2">End Token</param>
         public void DeleteBetweenTokens(ProjectItem projectItem, string token1, string token2)
         {
-            EditPoint start = null;     //start of token1
+            EditPoint token1End = null; //end of token1
             TextRanges groups = null;   //capture groups
             Window window;
             TextDocument textDocument;
             EditPoint searchStart;
             
             //end pointer for the deletion
-            EditPoint tmpStart;         
+            EditPoint token2End;         
 
             // Unlike MakeReplacements, this search leaves out hidden text.
             int flags = (int) (vsFindOptions.vsFindOptionsMatchCase | 
@@ -415,20 +415,20 @@ namespace DataDynamics.ActiveReports.ItemWizard
             window = projectItem.Open(EnvDTE.Constants.vsViewKindTextView);
             textDocument = (TextDocument)window.Document.Object("TextDocument");
 
-            tmpStart = textDocument.StartPoint.CreateEditPoint();
+            token2End = textDocument.StartPoint.CreateEditPoint();
             searchStart = textDocument.StartPoint.CreateEditPoint();
 
-            // FindPattern moves searchStart to the start of token1 and start to its end; token2 is
-            // looked for from there, and on a match tmpStart becomes the end of token2. The
+            // FindPattern moves searchStart to the start of token1 and token1End to its end; token2
+            // is looked for from there, and on a match token2End becomes the end of token2. The
             // selection therefore covers both tokens and everything between them. If no end token
             // follows, the loop stops and that token1 stays.
-            while (searchStart.FindPattern(token1, flags, ref start, ref groups))
+            while (searchStart.FindPattern(token1, flags, ref token1End, ref groups))
             {
-                if (start.FindPattern(token2, flags, ref tmpStart, ref groups))
+                if (token1End.FindPattern(token2, flags, ref token2End, ref groups))
                 {
                     // We found the beginning and end - delete it all
                     textDocument.Selection.MoveToPoint(searchStart, false);
-                    textDocument.Selection.MoveToPoint(tmpStart, true);
+                    textDocument.Selection.MoveToPoint(token2End, true);
                     textDocument.Selection.Delete(1);
                 }
                 else

@@ -246,23 +246,23 @@ namespace DataDynamics.ActiveReports.Wizard {
 			}
 
 			// Check if all values were unchecked.
-			bool failed = true;
+			bool allUnchecked = true;
 			// Next stays enabled only while at least one row, "(Select All)" included, will be
 			// checked after this change.
 			for(int i = 0; i < list.Items.Count; i++) {
 				if(e.Index != i && list.GetItemCheckState(i) == CheckState.Checked) {
-					failed = false;
+					allUnchecked = false;
 					break;
 				}
 				else if(e.Index == i) {
 					if(e.NewValue == CheckState.Checked) {
-						failed = false;
+						allUnchecked = false;
 						break;
 					}
 				}
 			}
 
-			if(failed) {
+			if(allUnchecked) {
 				((NewItemAccessWizard)this.Parent.Parent).NextButton.Enabled = false;
 			}
 		}

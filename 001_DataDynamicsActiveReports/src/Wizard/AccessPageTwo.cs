@@ -166,9 +166,9 @@ namespace DataDynamics.ActiveReports.Wizard {
 							if(key == null) {
 								return;
 							}
-							string aPath = key.GetValue("InstallPath") as string;
+							string installDir = key.GetValue("InstallPath") as string;
 							key.Close();
-							if(aPath == null) {
+							if(installDir == null) {
 								return;
 							}
 
@@ -179,7 +179,7 @@ namespace DataDynamics.ActiveReports.Wizard {
 							// References.Add throws when a reference is already there, so that
 							// failure is ignored and the next reference is tried.
 							foreach(string r in references) {
-								reference = aPath + r;
+								reference = installDir + r;
 								try {
 									proj.References.Add(reference);
 								}
@@ -250,8 +250,8 @@ namespace DataDynamics.ActiveReports.Wizard {
 							if(oWindow == null) {
 								return;
 							}
-							TextDocument external = oWindow.Document.Object("TextDocument") as TextDocument;
-							if(external == null) {
+							TextDocument document = oWindow.Document.Object("TextDocument") as TextDocument;
+							if(document == null) {
 								return;
 							}
 							oWindow.Close(EnvDTE.vsSaveChanges.vsSaveChangesYes);

@@ -172,10 +172,10 @@ namespace DataDynamics.ActiveReports.Wizard
                                 // Errors from adding a reference are swallowed, so the next one is
                                 // still added and conversion goes ahead when a reference already
                                 // exists or cannot be added.
-                                foreach (string temp in fileNames)
+                                foreach (string file in fileNames)
                                     try
                                     {
-                                        website.References.AddFromFile(installDir + temp);
+                                        website.References.AddFromFile(installDir + file);
                                     }
                                     catch (Exception)
                                     {
@@ -186,10 +186,10 @@ namespace DataDynamics.ActiveReports.Wizard
                                 VSProject vsp = project.Object as VSProject;
                                 if (vsp == null)
                                     return;
-                                foreach (string temp in fileNames)
+                                foreach (string file in fileNames)
                                     try
                                     {
-                                        vsp.References.Add(installDir + temp);
+                                        vsp.References.Add(installDir + file);
                                     }
                                     catch (Exception)
                                     {

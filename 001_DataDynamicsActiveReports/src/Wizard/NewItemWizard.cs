@@ -303,7 +303,7 @@ namespace DataDynamics.ActiveReports.Wizard
                 // The result starts as cancel, so the result stays cancel unless the wizard
                 // library sets another one.
                 wizardResult result = wizardResult.wizardResultCancel;
-                NewWebItemAccessWizard w = new NewWebItemAccessWizard();
+                NewWebItemAccessWizard wizard = new NewWebItemAccessWizard();
 
                 // Set up the context parameters.
                 contextParams[0] = Constants.vsWizardAddItem;
@@ -325,7 +325,7 @@ namespace DataDynamics.ActiveReports.Wizard
                 // contextParams and customParams are passed by ref, so the wizard library may
                 // change them. automationObject and customParams were stored by RunStarted, which
                 // runs before this method.
-                w.Execute(automationObject, projectItem.DTE.MainWindow.HWnd, ref contextParams, ref customParams, ref result);
+                wizard.Execute(automationObject, projectItem.DTE.MainWindow.HWnd, ref contextParams, ref customParams, ref result);
             }
             else
             {
@@ -677,31 +677,31 @@ namespace DataDynamics.ActiveReports.Wizard
 		private void clbReportsToExport_ItemCheck( object sender, System.Windows.Forms.ItemCheckEventArgs e )
 		{
 			(((this.Parent.Parent) as NewWebItemAccessWizard).NextButton).Enabled = true;
-			CheckedListBox clbOutsideReportsToExport = sender as CheckedListBox;
+			CheckedListBox list = sender as CheckedListBox;
 			// FindStringExact returns -1 when the entry is missing, and then no ItemCheck index
 			// matches it.
-			if ( e.Index == clbOutsideReportsToExport.FindStringExact( "(Select All)" ) )
+			if ( e.Index == list.FindStringExact( "(Select All)" ) )
 			{
 				if ( e.NewValue == CheckState.Checked )
 				{
 					// This starts at 1 to skip "(Select All)", which is always item 0. Each
 					// SetItemChecked call raises ItemCheck again for that item.
-					for ( int i = 1; i < clbOutsideReportsToExport.Items.Count; i++ )
+					for ( int i = 1; i < list.Items.Count; i++ )
 					{
-						clbOutsideReportsToExport.SetItemChecked( i, true );
+						list.SetItemChecked( i, true );
 					}
 				}
 				else
 				{
-					for ( int i = 1; i < clbOutsideReportsToExport.Items.Count; i++ )
+					for ( int i = 1; i < list.Items.Count; i++ )
 					{
-						clbOutsideReportsToExport.SetItemChecked( i, false );
+						list.SetItemChecked( i, false );
 					}
 				}
 			}
 
 			bool allUnchecked = true;
-            for (int i = 0; i < clbOutsideReportsToExport.Items.Count; i++)
+            for (int i = 0; i < list.Items.Count; i++)
             {
                 // The toggled item's current state is still the old one, so use the value it is
                 // about to take.
@@ -715,7 +715,7 @@ namespace DataDynamics.ActiveReports.Wizard
                 }
                 else
                 {
-                    if (clbOutsideReportsToExport.GetItemCheckState(i) == CheckState.Checked)
+                    if (list.GetItemCheckState(i) == CheckState.Checked)
                     {
                         allUnchecked = false;
                         break;
