@@ -34,10 +34,9 @@ internal sealed class GlobalConst
     {
         get
         {
-            string result = string.Format(@"ActiveReports.Interop{0}, Version=" + Version
-                                          + @", Culture=neutral, PublicKeyToken=" + PublicKeyToken
-                                          , System.IntPtr.Size == 8 ? @"64" : "");
-            return result;
+            return string.Format(@"ActiveReports.Interop{0}, Version=" + Version
+                                 + @", Culture=neutral, PublicKeyToken=" + PublicKeyToken
+                                 , System.IntPtr.Size == 8 ? @"64" : "");
         }
     }
 }

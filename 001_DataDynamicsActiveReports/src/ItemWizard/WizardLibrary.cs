@@ -502,10 +502,8 @@ namespace DataDynamics.ActiveReports.ItemWizard
         private void nextButton_Click(object sender, System.EventArgs e)
         {
             Control current = currentPage as Control;
-            (current as IWizardPage).BeforeNext(this);
+            currentPage.BeforeNext(this);
             current.Visible = false;
-
-            _wizardPages.IndexOf(currentPage);
 
             int ndx = _wizardPages.IndexOf(currentPage);
             if(ndx + 1 == _wizardPages.Count)
@@ -560,8 +558,7 @@ namespace DataDynamics.ActiveReports.ItemWizard
 
         private void helpButton_Click(object sender, System.EventArgs e)
         {
-            IWizardPage current = currentPage;
-            current.ShowHelp();
+            currentPage.ShowHelp();
         }
 
         private void cancelButton_Click(object sender, System.EventArgs e)

@@ -978,7 +978,6 @@ namespace DataDynamics.ActiveReports.Wizard
 		private BorderLineStyle MapBorderStyle(byte BorderStyle, byte borderWidth)
 		{
 			BorderLineStyle returnStyle = BorderLineStyle.None;
-			returnStyle = BorderLineStyle.None;
 
 			switch (BorderStyle)
 			{
@@ -1105,8 +1104,7 @@ namespace DataDynamics.ActiveReports.Wizard
 			// RunCommand call. The image is then read back as a bitmap, and this overwrites
 			// whatever the user had on the clipboard.
 			AccessHelper.CallMethod(accessImage.Application, "RunCommand", new object[] { 190 });
-			IDataObject ido;
-			ido = Clipboard.GetDataObject();
+			IDataObject ido = Clipboard.GetDataObject();
 			if (ido.GetDataPresent(DataFormats.Bitmap))
 			{
 				// Returns null when the clipboard holds no bitmap, so the Picture control is left

@@ -32,9 +32,7 @@ namespace DataDynamics.Licensing
 				// Any failure reading the machine name is reduced to null instead of propagating.
 				try
 				{
-					string machineName = Environment.MachineName;
-
-					return machineName;
+					return Environment.MachineName;
 				}
 				catch (Exception)
 				{

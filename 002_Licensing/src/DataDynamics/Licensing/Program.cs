@@ -135,8 +135,8 @@ namespace DataDynamics.Licensing
 
 							_webProxy.Credentials = 
 								string.IsNullOrEmpty(domain) ?
-									(ICredentials) new NetworkCredential(_proxyUserName,_proxyPassword):
-									(ICredentials) new NetworkCredential(_proxyUserName,_proxyPassword,domain);
+									new NetworkCredential(_proxyUserName,_proxyPassword):
+									new NetworkCredential(_proxyUserName,_proxyPassword,domain);
 						}
 					}
 
