@@ -95,16 +95,16 @@ namespace DataDynamics.ActiveReports.Wizard
 				_managedActiveReport.PageSettings.Margins.Left = (Convert.ToSingle(accessPrinter.LeftMargin))/1440;
 				_managedActiveReport.PageSettings.Margins.Right = (Convert.ToSingle(accessPrinter.RightMargin))/1440;
 
-				Detail supersection = null;
+				Detail detailSection = null;
 				foreach (Section section in _managedActiveReport.Sections)
 				{
 					if (section is Detail)
-						supersection = section as Detail;
+						detailSection = section as Detail;
 				}
 				// This assumes the report already has a Detail section. If it does not, the
 				// NullReferenceException is caught below and the print width falls back to 6.5
 				// inches.
-				supersection.ColumnCount = Convert.ToInt32(accessPrinter.ColumnCount);
+				detailSection.ColumnCount = Convert.ToInt32(accessPrinter.ColumnCount);
 				float columnWidth = _managedActiveReport.PrintWidth;
 				// Only a non-default column size overrides the print width. Otherwise the report's
 				// current PrintWidth is kept.
@@ -897,8 +897,8 @@ namespace DataDynamics.ActiveReports.Wizard
 		private SummaryFunc GetSumFuncFromExpr(string input)
 		{
 			var matchPattern = new Regex(@"\s*=\s*(\w+)\s*\(");
-			string str = matchPattern.Match(input).Groups[1].Value.ToLower(CultureInfo.InvariantCulture);
-			switch (str)
+			string functionName = matchPattern.Match(input).Groups[1].Value.ToLower(CultureInfo.InvariantCulture);
+			switch (functionName)
 			{
 				case "sum":
 					return SummaryFunc.Sum;
